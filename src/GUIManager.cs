@@ -76,6 +76,15 @@ public class GUIManager : MonoBehaviour {
         scoreLabel.text = parent.scoreManager.score.ToString();
         UpdateLifeLabel();
 
+        // A boomerang handed over by the Player gets its own combo label, which follows it.
+        if (boomerang)
+        {
+            UILabel label = Instantiate(multiplicator, boomerang.transform.position, Quaternion.identity) as UILabel;
+            label.transform.parent = transform;
+            label.GetComponent<Multiplicator>().boomerang = boomerang;
+            boomerang = null;
+        }
+
         // Once the player is gone, the drapes close after 1 s and the score shows 2 s later.
         if (parent.player == null && !callDeath)
         {
