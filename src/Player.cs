@@ -73,11 +73,11 @@ public class Player : LifeMethods
 			{
 				NumberOfBoomerangs --;
 
-				GameObject _tmpObject = Instantiate(boomerangs, hand.position, Quaternion.identity) as GameObject;
-				BoomerangBase _tmpScript = _tmpObject.GetComponent<BoomerangBase>();
+				GameObject _boomerangObject = Instantiate(boomerangs, hand.position, Quaternion.identity) as GameObject;
+				BoomerangBase _boomerang = _boomerangObject.GetComponent<BoomerangBase>();
 				// Raw axis values are passed on, so a diagonal stick throws diagonally.
-				_tmpScript.SetDirection(bHorizontal, bVertical);
-				_tmpScript.thrower = this.gameObject;
+				_boomerang.SetDirection(bHorizontal, bVertical);
+				_boomerang.thrower = this.gameObject;
 
 				canAttack = false;
 				_animator.SetFloat ("horizontal", bHorizontal);
@@ -87,7 +87,7 @@ public class Player : LifeMethods
 				// The name must match the ReleaseAttack method exactly; Invoke finds it by string.
 				Invoke ("ReleaseAttack", 0.25f);
 
-				parent.guiManager.boomerang = _tmpScript;
+				parent.guiManager.boomerang = _boomerang;
 			}
 		}
 	}
