@@ -115,7 +115,7 @@ public class Player : LifeMethods
 				// Optional notification: the parent need not handle PlayerHurt.
 				transform.parent.SendMessage("PlayerHurt", SendMessageOptions.DontRequireReceiver);
 				LoseLife(1);
-				_enemy.GetComponent<EnemyBase>().LoseLife(1);
+				_enemy.LoseLife(1);
 			}
 		}
 	}
