@@ -13,10 +13,10 @@ public class Intro : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        Invoke("HideDediace", 3f);
+        Invoke("HideDedicace", 3f);
 	}
 	
-	void HideDediace()
+	void HideDedicace()
     {
         dedicace.Play(false);
         rideau.gameObject.SetActive(true);
